@@ -348,6 +348,7 @@ namespace Pledge
             this.specDatePk.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
             this.specDatePk.Location = new System.Drawing.Point(136, 240);
             this.specDatePk.Name = "specDatePk";
+            this.specDatePk.Format = System.Windows.Forms.DateTimePickerFormat.Short;
             this.specDatePk.Size = new System.Drawing.Size(192, 20);
             this.specDatePk.TabIndex = 9;
             this.specDatePk.ValueChanged += new System.EventHandler(this.specDatePk_ValueChanged);
@@ -394,6 +395,7 @@ namespace Pledge
             this.toDateTimePicker.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
             this.toDateTimePicker.Location = new System.Drawing.Point(136, 280);
             this.toDateTimePicker.Name = "toDateTimePicker";
+            this.toDateTimePicker.Format = System.Windows.Forms.DateTimePickerFormat.Short;
             this.toDateTimePicker.Size = new System.Drawing.Size(192, 20);
             this.toDateTimePicker.TabIndex = 13;
             this.toDateTimePicker.ValueChanged += new System.EventHandler(this.toDateTimePicker_ValueChanged);

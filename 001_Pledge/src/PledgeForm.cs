@@ -1473,9 +1473,9 @@ namespace Pledge
 				int chkno = reader.GetInt32(3);
 				DateTime date = reader.GetDate(4);
 				QBLib.SalesReceipt.PaymentMethodType pmt;
-				pmt = QBLib.SalesReceipt.PaymentMethodType.CHECK;
+				pmt = QBLib.SalesReceipt.PaymentMethodType.Check;
 				if(chkno < 0)
-					pmt = QBLib.SalesReceipt.PaymentMethodType.CASH;		
+					pmt = QBLib.SalesReceipt.PaymentMethodType.Cash;		
 
 				QBLib.SalesReceipt sales = 
 					new QBLib.SalesReceipt(customer, (decimal)amount, pmt, chkno, date, iYear);
