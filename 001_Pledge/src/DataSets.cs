@@ -59,12 +59,16 @@ namespace Pledge
         }
     }
 
+    /// <summary>
+    /// The donor DonorForm shows. weeklyAmount is held as text: under Mono a text box bound to an
+    /// int column that holds NULL fails validation, and the form could then not be closed.
+    /// </summary>
     public class dsDonor : DataSet
     {
         public dsDonor()
         {
             TableBuilder.Add(this, new DataTable("Table"), true, "id", typeof(int),
-                "envelopeNum", typeof(int), "weeklyAmount", typeof(int), "qbname", typeof(string));
+                "envelopeNum", typeof(int), "weeklyAmount", typeof(string), "qbname", typeof(string));
         }
     }
 

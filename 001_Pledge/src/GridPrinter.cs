@@ -40,10 +40,13 @@ namespace Pledge
         /// <summary>Draws the next page; true while pages remain.</summary>
         protected bool PrintPage(Graphics g, bool center, string title, Font titleFont, Color titleColor, bool paging)
         {
+            // Everything is drawn in points, the page's hundredths of an inch times 0.72, so that
+            // text and lines share one scale on every printing system.
             PageSettings page = _document.DefaultPageSettings;
-            RectangleF area = new RectangleF(page.Margins.Left, page.Margins.Top,
-                page.Bounds.Width - page.Margins.Left - page.Margins.Right,
-                page.Bounds.Height - page.Margins.Top - page.Margins.Bottom);
+            g.PageUnit = GraphicsUnit.Point;
+            RectangleF area = new RectangleF(page.Margins.Left * 0.72f, page.Margins.Top * 0.72f,
+                (page.Bounds.Width - page.Margins.Left - page.Margins.Right) * 0.72f,
+                (page.Bounds.Height - page.Margins.Top - page.Margins.Bottom) * 0.72f);
             float lineHeight = _font.GetHeight(g) * 1.2f;
             float y = area.Top;
             _page++;
@@ -106,9 +109,8 @@ namespace Pledge
             Font font = header ? new Font(_font, FontStyle.Bold) : _font;
             for (int c = 0; c < cells.Length; c++)
             {
-                RectangleF cell = new RectangleF(x, y, widths[c], height);
-                g.DrawRectangle(Pens.Black, cell.X, cell.Y, cell.Width, cell.Height);
-                g.DrawString(cells[c], font, Brushes.Black, new RectangleF(x + 4, y + height / 10, widths[c] - 4, height));
+                g.DrawRectangle(Pens.Black, x, y, widths[c], height);
+                g.DrawString(cells[c], font, Brushes.Black, x + 4, y + height / 10);
                 x += widths[c];
             }
         }
