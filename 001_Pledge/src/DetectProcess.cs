@@ -4,9 +4,9 @@ using System.Diagnostics;
 namespace Pledge
 {
     /// <summary>
-    /// Finds another running copy of this program: a process of the same name whose modules
-    /// include our main module. Under Mono every managed program runs as mono-sgen, so the module
-    /// list tells them apart.
+    /// Finds another running copy of this program: a process whose modules include our main
+    /// module. Under Mono other managed programs are listed as mono-sgen, not by their name, so
+    /// every process's module list is asked.
     /// </summary>
     public class DetectProcess
     {
@@ -16,7 +16,7 @@ namespace Pledge
             {
                 Process current = Process.GetCurrentProcess();
                 string module = current.MainModule.ModuleName;
-                foreach (Process process in Process.GetProcessesByName(current.ProcessName))
+                foreach (Process process in Process.GetProcesses())
                 {
                     if (process.Id == current.Id)
                         continue;
