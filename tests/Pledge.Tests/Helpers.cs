@@ -25,7 +25,7 @@ namespace Pledge.Tests
         public void EmptyDatabase()
         {
             // settings are read afresh from the shipped file, then pointed at the test database
-            typeof(ConfigFile).GetField("_doc", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            ReadSettingsAgain();
             ConfigFile.DBConnect = Connect;
             ConfigFile.Year = ThisYear.ToString();
             Exec("DELETE FROM pledgedonations");
@@ -67,12 +67,19 @@ namespace Pledge.Tests
             return id;
         }
 
+        private static readonly FieldInfo Settings = typeof(ConfigFile).GetField("_doc",
+            BindingFlags.NonPublic | BindingFlags.Static);
+
+        /// <summary>Drops the settings read in, so that the next use reads the file again.</summary>
+        public static void ReadSettingsAgain()
+        {
+            Settings.SetValue(null, null);
+        }
+
         /// <summary>Sets a named flag in the settings read in.</summary>
         public static void SetFlag(string name, string value)
         {
-            string dummy = ConfigFile.DBConnect;
-            XmlDocument doc = (XmlDocument)typeof(ConfigFile).GetField("_doc",
-                BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            XmlDocument doc = (XmlDocument)Settings.GetValue(null);
             ((XmlElement)doc.SelectSingleNode("/settings/Flag[@name='" + name + "']")).InnerText = value;
         }
 

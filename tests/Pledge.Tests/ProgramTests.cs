@@ -79,7 +79,7 @@ namespace Pledge.Tests
                 exit.Start();
                 typeof(PledgeForm).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
 
-                typeof(ConfigFile).GetField("_doc", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+                ReadSettingsAgain();
                 Assert.That(ConfigFile.Year, Is.EqualTo("2031"));
             }
             finally

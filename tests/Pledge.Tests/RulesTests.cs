@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using NUnit.Framework;
 
 namespace Pledge.Tests
@@ -23,14 +22,14 @@ namespace Pledge.Tests
                 ConfigFile.AddExtraYear(2032);
                 ConfigFile.Save();
 
-                typeof(ConfigFile).GetField("_doc", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+                ReadSettingsAgain();
                 Assert.That(ConfigFile.Year, Is.EqualTo("2029"));
                 Assert.That(ConfigFile.PlaySound, Is.False);
                 Assert.That(ConfigFile.ExtraYears, Is.EqualTo(new[] { 2030, 2032 }));
                 Assert.That(ConfigFile.DBConnect, Is.EqualTo(Connect));
 
                 File.Delete(file);
-                typeof(ConfigFile).GetField("_doc", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+                ReadSettingsAgain();
                 Assert.That(ConfigFile.DBConnect, Is.Null);
                 Assert.That(ConfigFile.Year, Is.EqualTo(DateTime.Now.Year.ToString()));
             }
