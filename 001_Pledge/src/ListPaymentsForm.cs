@@ -353,6 +353,7 @@ namespace Pledge
             this.specDatePk.TabIndex = 9;
             this.specDatePk.ValueChanged += new System.EventHandler(this.specDatePk_ValueChanged);
             this.specDatePk.CloseUp += new System.EventHandler(this.specDatePk_CloseUp);
+            this.specDatePk.Leave += new System.EventHandler(this.specDatePk_CloseUp);
             // 
             // printBtn
             // 
@@ -400,6 +401,7 @@ namespace Pledge
             this.toDateTimePicker.TabIndex = 13;
             this.toDateTimePicker.ValueChanged += new System.EventHandler(this.toDateTimePicker_ValueChanged);
             this.toDateTimePicker.CloseUp += new System.EventHandler(this.toDateTimePicker_CloseUp);
+            this.toDateTimePicker.Leave += new System.EventHandler(this.toDateTimePicker_CloseUp);
             // 
             // errorProvider1
             // 
@@ -729,7 +731,8 @@ namespace Pledge
                 errorProvider1.SetError(specDatePk, "");
             }
 			// When the picker raises this event the sender is always a DateTimePicker, so no
-			// reload happens here. The grid reloads on CloseUp or through the radio buttons.
+			// reload happens here. The grid reloads on CloseUp, when focus leaves a picker, or through
+			// the radio buttons.
 			if(!(sender is DateTimePicker))
 				fillGrid();
 			// Checking Custom clears the other radio buttons in the same container, so any

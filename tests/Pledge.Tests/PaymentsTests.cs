@@ -45,12 +45,26 @@ namespace Pledge.Tests
             Dialogs dialogs = Dialogs.Run(() => Click(form, "totalBtn_Click"));
             Assert.That(dialogs.Seen, Is.EqualTo(new[] { "Total amount = 92\nCheck total = 50; (Number of checks = 1)\n"
                 + "Cash total = 42; (Number of cash donations = 3)\nNumber of donations = 4" }));
+        }
 
-            Get<DateTimePicker>(form, "specDatePk").Value = new DateTime(ThisYear, 1, 1);
-            Get<DateTimePicker>(form, "toDateTimePicker").Value = new DateTime(ThisYear, 1, 1);
-            Click(form, "toDateTimePicker_CloseUp");
+        [Test]
+        public void CustomRangeLoadsWhenFocusLeavesThePickers()
+        {
+            Exec("INSERT INTO pledgedonations (`date`, amount, pledger, year, checkno) VALUES (?, 30, ?, ?, -1)",
+                new DateTime(ThisYear, 3, 1), _anna, ThisYear);
+            Exec("INSERT INTO pledgedonations (`date`, amount, pledger, year, checkno) VALUES (?, 12, ?, ?, 77)",
+                new DateTime(ThisYear, 6, 30), _carl, ThisYear);
+            ListPaymentsForm form = ListPaymentsForm.Create();
+            form.Show();
+            DateTimePicker from = Get<DateTimePicker>(form, "specDatePk"), to = Get<DateTimePicker>(form, "toDateTimePicker");
+            from.Focus();
+            from.Value = new DateTime(ThisYear, 3, 1);
+            to.Focus();
+            to.Value = new DateTime(ThisYear, 6, 30);
+            Get<Button>(form, "totalBtn").Focus();
             Assert.That(Get<RadioButton>(form, "specRdBtn").Checked, Is.True);
-            Assert.That(Get<TextBox>(form, "totalTxtBx").Text, Is.EqualTo("7"));
+            Assert.That(Table(form).Rows.Count, Is.EqualTo(2));
+            Assert.That(Get<TextBox>(form, "totalTxtBx").Text, Is.EqualTo("42"));
         }
 
         [Test]
