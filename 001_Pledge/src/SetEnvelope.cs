@@ -25,6 +25,9 @@ namespace Pledge
             // numeric.
             envelopesTableAdapter.FillByYear(donorEnvDataSet.envelopes, Int32.Parse(ConfigFile.Year));
             pledgersTableAdapter.Fill(donorEnvDataSet.pledgers);
+            // Mono's bound ComboBox leaves the donor selected on opening without an index, so
+            // without this SelectedValue stays null for that donor.
+            nameCmbBx.SelectedIndex = pledgersBindingSource.Position;
             string s = EnvelopeNumberString;
             EnvelopeNumber en = new EnvelopeNumber(donorEnvDataSet, this);
             // These bindings read the property only when they are set up, so

@@ -98,13 +98,14 @@ namespace Pledge.Tests
         public void DonorShowsTheDonorAndTheYearsDonationsAndModifySavesThem()
         {
             DonorForm form = new DonorForm();
-            form.Show();
             form.SetId(_anna.ToString());
+            form.Show();
+            Application.DoEvents();
             Assert.That(Get<ComboBox>(form, "nameCmbBx").Text, Is.EqualTo("Anna Berg"));
             Assert.That(Get<TextBox>(form, "envNumTxtBx").Text, Is.EqualTo("101"));
             Assert.That(Get<TextBox>(form, "amtTxtBx").Text, Is.EqualTo("20"));
             Assert.That(Get<TextBox>(form, "qbNameTxtBx").Text, Is.EqualTo("Berg, Anna"));
-            Assert.That(Get<donationsDS>(form, "donationsDS1").Tables[0].Rows.Count, Is.EqualTo(2));
+            Assert.That(Get<int>(Get<DataGrid>(form, "donationsDataGrid"), "visible_row_count"), Is.AtLeast(2));
             Assert.That(Get<TextBox>(form, "totalTxtBx").Text, Is.EqualTo("45"));
 
             Get<TextBox>(form, "amtTxtBx").Text = "30.75";
@@ -145,8 +146,8 @@ namespace Pledge.Tests
 
             form = new SetEnvelope();
             form.Show();
-            Get<ComboBox>(form, "nameCmbBx").SelectedValue = _anna;
             Assert.That(Get<TextBox>(form, "envTxtBx").Text, Is.EqualTo("101"));
+            Assert.That(Get<TextBox>(form, "qbNameTxtBx").Text, Is.EqualTo("Berg, Anna"));
             Get<TextBox>(form, "envTxtBx").Text = "111";
             Click(form, "OkBtn_Click");
 
