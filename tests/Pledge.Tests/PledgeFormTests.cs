@@ -277,7 +277,7 @@ namespace Pledge.Tests
                     shown += control.Text + ";";
                 dialog.DialogResult = DialogResult.OK;
             });
-            StringAssert.Contains("PledgeForm 1.0.0", shown);
+            StringAssert.Contains("PledgeForm 1.0.0;", shown);
         }
     }
 }

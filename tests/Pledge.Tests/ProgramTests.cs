@@ -19,13 +19,15 @@ namespace Pledge.Tests
             return output.Trim();
         }
 
-        private static Process Start(string dir)
+        private static Process Start(string dir, string helpViewer = null)
         {
-            return Process.Start(new ProcessStartInfo("mono", "Pledges.exe") { WorkingDirectory = dir, UseShellExecute = false });
+            ProcessStartInfo info = new ProcessStartInfo("mono", "Pledges.exe") { WorkingDirectory = dir, UseShellExecute = false };
+            info.EnvironmentVariables["MONO_HELP_VIEWER"] = helpViewer;
+            return Process.Start(info);
         }
 
-        [Test]
-        public void StartOpensTheWindowsAndASecondCopyIsRefused()
+        /// <summary>A copy of the built program, with settings pointing at the test database.</summary>
+        private static string CopyProgram()
         {
             string build = Path.Combine(TestContext.CurrentContext.TestDirectory, "../../../../../001_Pledge/bin/Debug/net48");
             string dir = Path.Combine(Path.GetTempPath(), "pledge-start");
@@ -36,6 +38,13 @@ namespace Pledge.Tests
                 File.Copy(file, Path.Combine(dir, Path.GetFileName(file).Replace("PledgeForm.exe", "Pledges.exe")), true);
             File.WriteAllText(Path.Combine(dir, "PledgeForm.xml"),
                 "<settings><DBConnect>" + Connect + "</DBConnect></settings>");
+            return dir;
+        }
+
+        [Test]
+        public void StartOpensTheWindowsAndASecondCopyIsRefused()
+        {
+            string dir = CopyProgram();
             Process first = Start(dir);
             Process second = null;
             try
@@ -53,6 +62,32 @@ namespace Pledge.Tests
                 first.Kill();
                 if (second != null)
                     second.Kill();
+            }
+        }
+
+        [Test]
+        public void HelpHandsTheHelpFileBesideTheProgramToTheViewer()
+        {
+            string dir = CopyProgram();
+            string viewer = Path.Combine(dir, "viewer"), seen = Path.Combine(dir, "viewer.txt");
+            File.Delete(seen);
+            File.WriteAllText(viewer, "#!/bin/sh\necho \"$1\" > \"" + seen + "\"\n");
+            Process.Start("chmod", "+x \"" + viewer + "\"").WaitForExit();
+            Process program = Start(dir, viewer);
+            try
+            {
+                string window = Xdotool("search --sync --name ^Pledges$");
+                Xdotool("mousemove --window " + window + " 170 8 click 1");
+                Xdotool("mousemove --window " + window + " 191 46 click 1");
+                for (int i = 0; i < 100 && !File.Exists(seen); i++)
+                    System.Threading.Thread.Sleep(100);
+                string file = File.ReadAllText(seen).Trim();
+                Assert.That(Path.GetFullPath(file), Is.EqualTo(Path.GetFullPath(Path.Combine(dir, "PledgeForm.chm"))));
+                Assert.That(File.ReadAllText(file), Does.StartWith("ITSF"));
+            }
+            finally
+            {
+                program.Kill();
             }
         }
 
