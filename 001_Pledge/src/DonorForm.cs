@@ -396,7 +396,9 @@ VALUES     (?)";
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.Name = "DonorForm";
             this.Text = "Donor";
-            this.Shown += new System.EventHandler(this.DonorForm_Shown);
+            // Loads the donations again once shown: Mono's DataGrid filled before then draws only
+            // its first row.
+            this.Shown += new System.EventHandler(this.idTxtBx_TextChanged);
             ((System.ComponentModel.ISupportInitialize)(this.donationsDataGrid)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.dsDonor1)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.donationsDS1)).EndInit();
@@ -565,13 +567,6 @@ VALUES     (?)";
             // Also runs whenever the bound id changes or the user types in the box, so partial or
             // non-numeric text must not throw; any failure leaves the previous grid and total.
             if ( idTxtBx.Text != "" ) try{ fillGrid( idTxtBx.Text);} catch ( System.Exception){}
-        }
-
-        private void DonorForm_Shown(object sender, System.EventArgs e)
-        {
-            // Loads the donations again once shown: Mono's DataGrid filled before then draws only
-            // its first row.
-            if ( idTxtBx.Text != "" ) fillGrid( idTxtBx.Text);
         }
 
         private void donationsDataGrid_Navigate(object sender, System.Windows.Forms.NavigateEventArgs ne)
