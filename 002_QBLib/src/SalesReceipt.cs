@@ -70,13 +70,17 @@ namespace QBLib
             IMsgSetRequest requestMsgSet;
             IMsgSetResponse responseMsgSet;
             QBSessionManager sessionManager = null;
+            bool connectionOpen = false;
+            bool sessionBegun = false;
 
             try
             {
                 //create the session manager object
                 sessionManager = new QBSessionManager();
                 sessionManager.OpenConnection("", "Northfield Enter Donation C# sample");
+                connectionOpen = true;
                 sessionManager.BeginSession("", ENOpenMode.omDontCare);
+                sessionBegun = true;
 
                 //create the message set request object to hold our request
                 requestMsgSet = sessionManager.CreateMsgSetRequest("US", 1, 0);
@@ -147,10 +151,12 @@ namespace QBLib
             }
             finally
             {
-                //End the session and close the connection to QuickBooks
-                sessionManager.EndSession();
+                //End the session and close the connection to QuickBooks, each only if it was begun
+                if (sessionBegun)
+                    sessionManager.EndSession();
                 // The connection is closed after the session ends, on success and failure alike.
-                sessionManager.CloseConnection();
+                if (connectionOpen)
+                    sessionManager.CloseConnection();
             }
 
             return ref_no;
