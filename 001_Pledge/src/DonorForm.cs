@@ -60,7 +60,7 @@ namespace Pledge
 
             // A separate connection for the name list; the reader's CloseConnection closes it once
             // the reader closes.
-            OdbcConnection conn = new OdbcConnection(ConfigFile.DBConnect);
+            OdbcConnection conn = new OdbcConnection(this.odbcConnection1.ConnectionString);
             //populate name combo box
             String year = ConfigFile.Year;
             string cmd = @"SELECT envelopes.pledgerId, name
@@ -509,10 +509,9 @@ VALUES     (?)";
             DataTable tb = this.dsDonor1.Tables["Table"];
             int id = 0;
             string idStr = this.idTxtBx.Text;
-            id = Convert.ToInt32( idStr);
+            int.TryParse( idStr, out id);
             // Find needs a primary key on the table and returns null when no row has this id.
             DataRow row = tb.Rows.Find( id);
-            row.BeginEdit();
             string amt = amtTxtBx.Text; //may contain fractional part
             // Drops everything after the first dot without rounding: "12.75" stores 12, and "12"
             // passes through unchanged.
@@ -520,9 +519,15 @@ VALUES     (?)";
             int dotIndex = integer.IndexOf( '.');
             if ( dotIndex != -1)
                 integer = integer.Substring( 0, dotIndex);
-            // Throws on an empty box or on text that is not a whole number before the dot, leaving
-            // the row in edit mode.
-            int amtInt = Convert.ToInt32( integer);
+            // No donor loaded, an empty box or text that is not a whole number before the dot is
+            // refused before the row is edited.
+            int amtInt;
+            if ( row == null || !int.TryParse( integer, out amtInt))
+            {
+                MessageBox.Show( "Select a donor and type the weekly amount");
+                return;
+            }
+            row.BeginEdit();
             row["weeklyAmount"] = amtInt;
             row["qbname"] = this.qbNameTxtBx.Text;
             row.EndEdit();
@@ -557,9 +562,7 @@ VALUES     (?)";
         {
             get
             {
-                string idText = idTxtBx.Text;
-                string id = IdConverter.Converter.EnvelopId2PledgerId( idText);
-                return id;
+                return envNumTxtBx.Text;
             }
         }
         private void idTxtBx_TextChanged(object sender, System.EventArgs e)

@@ -385,10 +385,12 @@ namespace Pledge
 				if (pledgerId == "")
 				{
 					MessageBox.Show("Couldn't find donor for envelope number " + DonorId);
+					frm.Dispose();
 					return;
 				}
 				frm.SetId(pledgerId);
 				frm.ShowDialog();
+				frm.Dispose();
 			} // end if
 		} // end vwBtn__Click
 

@@ -121,7 +121,6 @@ namespace Pledge
             int numbRows = dt1.Rows.Count+1; // add extra row so user can enter new donation.
             int TableHeight = donationsDataGrid.RowTemplate.Height * numbRows;
             TableHeight += SystemInformation.HorizontalScrollBarHeight;
-            ScrollbarNeeded=true;
 
            if (TableHeight > donationsDataGrid.Height)
                ScrollbarNeeded = true;
@@ -269,7 +268,7 @@ namespace Pledge
             // 
             // odbcConnection1
             // 
-            this.odbcConnection1.ConnectionString = "STMT=;OPTION=3;DSN=quavania;UID=appuser;PASSWORD=password;SOCKET=;DESC=MySQL ODBC " +
+            this.odbcConnection1.ConnectionString = "STMT=;OPTION=3;DSN=quavania;UID=appuser;PASSWORD=<PASSWORD>;SOCKET=;DESC=MySQL ODBC " +
                 "3.51 Driver DSN;DATABASE=quavania;SERVER=localhost;PORT=3306";
             // 
             // odbcSelectCommand1
@@ -622,7 +621,7 @@ namespace Pledge
 		private void deleteBtn_Click(object sender, System.EventArgs e)
 		{
             // Delete selected donation.
-            int index=0;
+            int index = donationsDataGrid.CurrentRow == null ? -1 : donationsDataGrid.CurrentRow.Index;
             if (donationsDataGrid.SelectedRows.Count > 0)
                 index = donationsDataGrid.SelectedRows[0].Index;
 
@@ -784,17 +783,18 @@ namespace Pledge
             if (index < 0)
             {
                 MessageBox.Show("No donation record selected","Error",MessageBoxButtons.OK,MessageBoxIcon.Stop);
+                dr.Dispose();
                 return;
             }
             // Retrieve the name from the current selected row.
-            DataTable dt = DonationsTable;
-            DataRow row= dt.Rows[index];
+            DataRow row = ((DataRowView)donationsDataGrid.Rows[index].DataBoundItem).Row;
             string donorsname;
             // The cast throws if name is null in the table.
             donorsname = (string)row["name"];
             // Set the name on the donor form and fill it. 
             dr.SetName(donorsname);
             dr.ShowDialog();
+            dr.Dispose();
         }
 
         private void printBtn_Click(object sender, System.EventArgs e)

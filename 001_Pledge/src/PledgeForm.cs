@@ -753,7 +753,7 @@ namespace Pledge
 			// _pledgerAmt records whether the donor came with a stored amount. If so, Enter
 			// records it right away; if not, recording later saves the amount entered as the
 			// donor's weekly amount.
-			_pledgerAmt = "" != amountTxtBx.Text;
+			_pledgerAmt = row["weeklyAmount"] != DBNull.Value;
 
 			markNotRecorded(false);
 			amountTxtBx.Focus();
@@ -972,7 +972,8 @@ namespace Pledge
 			int checkNumber = -1;
 			try
 			{
-				checkNumber = _cdForm.CheckNumber;
+				if(_cdForm != null)
+					checkNumber = _cdForm.CheckNumber;
 			}
 			catch(System.Exception exception)
 			{
@@ -1056,6 +1057,7 @@ namespace Pledge
 			catch(System.Exception exception)
 			{
 				MessageBox.Show("Exception adding row to pledgers: " + exception.Message);
+				this.Cursor = Cursors.Default;
 				return;		
 			}
 			
@@ -1106,7 +1108,7 @@ namespace Pledge
 		/// <summary>
 		/// Deletes only the donation recorded last, found by _lastRecordedId. Afterwards the id is
 		/// reset to 0, so a second undo does nothing. Find returns null if another user already
-		/// deleted the row, and the Delete call then throws.
+		/// deleted the row; the Delete call then throws and the error is shown.
 		/// </summary>
 		private void unRecMenItm_Click(object sender, System.EventArgs e)
 		{
@@ -1133,7 +1135,8 @@ namespace Pledge
 			{
 				System.Console.WriteLine("Exception removing row from pledgedonations: " + exception.Message);
 				this.Cursor = cursor;
-				throw exception;
+				MessageBox.Show("Exception removing row from pledgedonations: " + exception.Message);
+				return;
 			}
 
 			
@@ -1218,7 +1221,7 @@ namespace Pledge
 			{
 				recDonMenuItem_Click(null, null);
 			}
-			else if(e.KeyChar == '\x09')
+			else if(e.KeyChar == '\x09' && _cdForm != null)
 			{
 				_cdForm.Focus();
 			}
@@ -1250,9 +1253,15 @@ namespace Pledge
 					MessageBoxButtons.OK, MessageBoxIcon.Stop);
 				return;
 			}
+			// The checked box or the typed amount, as recording takes it; 0 when neither is set.
+			int amount = Amount;
+			if(amount <= 0)
+			{
+				MessageBox.Show("Amount must be set.", "Warning", 
+					MessageBoxButtons.OK, MessageBoxIcon.Warning);
+				return;
+			}
 			row.BeginEdit();
-			string stramt = amountTxtBx.Text;
-			int amount = System.Convert.ToInt32(stramt);
 			row["weeklyAmount"] = amount;
 			row.EndEdit();
 			selWithIdDataAdapter.Update(dataSet11);
@@ -1543,7 +1552,7 @@ namespace Pledge
 		/// </summary>
 		protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
 		{
-			if(keyData == (Keys.S | Keys.Control))
+			if(keyData == (Keys.S | Keys.Control) && _cdForm != null)
 			{
 				_cdForm.TogglePaymentMethod();
 				if(_cdForm.IsCash)
@@ -1554,7 +1563,7 @@ namespace Pledge
 			{
 				if(msg.Msg == 0x100 || msg.Msg == 0x104)
 				{
-					if(keyData == Keys.Tab)
+					if(keyData == Keys.Tab && _cdForm != null)
 					{
 						_cdForm.Focus();
 						return true;

@@ -27,10 +27,11 @@ namespace Pledge
             //
             InitializeComponent();
 
-            // Replaces the designer's connection string with the configured one. This must happen
-            // before the Fill in YearForm_Load.
-            envelopesTableAdapter.Connection.ConnectionString =
-                global::Pledge.ConfigFile.DBConnect;
+            // Replaces the designer's connection string with the configured one, when one is set.
+            // This must happen before the Fill in YearForm_Load.
+            if (global::Pledge.ConfigFile.DBConnect != null)
+                envelopesTableAdapter.Connection.ConnectionString =
+                    global::Pledge.ConfigFile.DBConnect;
 
         }
 

@@ -107,6 +107,11 @@ namespace Pledge.Tests
             Assert.That(Get<TextBox>(form, "qbNameTxtBx").Text, Is.EqualTo("Berg, Anna"));
             Assert.That(Get<int>(Get<DataGrid>(form, "donationsDataGrid"), "visible_row_count"), Is.AtLeast(2));
             Assert.That(Get<TextBox>(form, "totalTxtBx").Text, Is.EqualTo("45"));
+            Assert.That(form.EnvelopeNumber, Is.EqualTo("101"));
+
+            Get<TextBox>(form, "amtTxtBx").Text = "";
+            Assert.That(Dialogs.Run(() => Click(form, "modAmtBtn_Click")).Seen, Is.EqualTo(new[] { "Select a donor and type the weekly amount" }));
+            Assert.That(Scalar("SELECT weeklyAmount FROM pledgers WHERE id = ?", _anna), Is.EqualTo(20));
 
             Get<TextBox>(form, "amtTxtBx").Text = "30.75";
             Get<TextBox>(form, "qbNameTxtBx").Text = "Berg, A.";

@@ -83,6 +83,10 @@ namespace Pledge.Tests
             Assert.That(dialogs.Seen, Is.EqualTo(new[] { "Are you sure you want to delete donation #" + id + "?" }));
             Assert.That(Scalar("SELECT COUNT(*) FROM pledgedonations WHERE id = ?", id), Is.EqualTo(0));
             Assert.That(Get<TextBox>(form, "totalTxtBx").Text, Is.EqualTo(DateTime.Today.DayOfYear == 1 ? "42" : "35"));
+
+            Exec("DELETE FROM pledgedonations");
+            form.UpdateList();
+            Assert.That(Dialogs.Run(() => Click(form, "deleteBtn_Click")).Seen, Is.EqualTo(new[] { "No row selected" }));
         }
 
         [Test]
@@ -99,6 +103,16 @@ namespace Pledge.Tests
                 dialog.Close();
             });
             Assert.That(name, Is.EqualTo("Carl Dahl"));
+
+            grid.Sort(grid.Columns["amountDataGridViewTextBoxColumn"], System.ComponentModel.ListSortDirection.Descending);
+            grid.ClearSelection();
+            grid.Rows[1].Selected = true;
+            Dialogs.Run(() => Click(form, "donorBtn_Click"), dialog =>
+            {
+                name = Get<ComboBox>(dialog, "nameCmbBx").Text;
+                dialog.Close();
+            });
+            Assert.That(name, Is.EqualTo("Anna Berg"), "the selected row of the sorted list");
         }
 
         [Test]

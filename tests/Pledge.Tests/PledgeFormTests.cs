@@ -28,6 +28,8 @@ namespace Pledge.Tests
             Assert.That(Get<Label>(form, "nameLbl").Text, Is.EqualTo("Anna Berg"));
             Assert.That(Get<CheckedListBox>(form, "amtChkListBx").CheckedItems, Is.EqualTo(new[] { "20" }));
             Assert.That(Get<TextBox>(form, "amountTxtBx").Text, Is.EqualTo(""));
+            Assert.That(Get<StatusBar>(form, "statusBar").Text, Is.EqualTo("Hit \"Enter\" to record donation"),
+                "a stored amount shown by its box is the donor's own, not one to be replaced");
 
             ShowDonor(form, "103");
             Assert.That(Get<Label>(form, "nameLbl").Text, Is.EqualTo("Eva Frost"));
@@ -148,6 +150,11 @@ namespace Pledge.Tests
                 Is.EqualTo(1043));
             Call(form, "ProcessCmdKey", msg, Keys.Control | Keys.S);
             Assert.That(display.CheckNumber, Is.EqualTo(-1));
+
+            display.Close();
+            Assert.That(Call(form, "ProcessCmdKey", msg, Keys.Control | Keys.S), Is.False);
+            Assert.That(Dialogs.Run(() => Click(form, "recDonMenuItem_Click")).Seen, Is.Empty);
+            Assert.That(Donations(carl), Is.EqualTo(2), "with the display closed a gift is recorded as cash");
         }
 
         [Test]
@@ -190,6 +197,10 @@ namespace Pledge.Tests
             Get<TextBox>(form, "amountTxtBx").Text = "42";
             Click(form, "SetWkAmtMenuItem_Click");
             Assert.That(Scalar("SELECT weeklyAmount FROM pledgers WHERE id = ?", anna), Is.EqualTo(42));
+
+            Get<CheckedListBox>(form, "amtChkListBx").SetItemChecked(4, true);
+            Click(form, "SetWkAmtMenuItem_Click");
+            Assert.That(Scalar("SELECT weeklyAmount FROM pledgers WHERE id = ?", anna), Is.EqualTo(25));
         }
 
         [Test]
