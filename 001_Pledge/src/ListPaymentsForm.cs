@@ -773,8 +773,7 @@ namespace Pledge
 		{
             // This button displays info for the donor of the currently 
             // selected donation.
-            // First display donor form and then fill with name from current donation.
-            DonorForm dr = new DonorForm();
+            // Once a row is selected, the donor form is made and filled with that donation's name.
             int index = -1; // index of the currently selected row in the donations table
             if (donationsDataGrid.SelectedRows.Count > 0)
                 index = donationsDataGrid.SelectedRows[0].Index;
@@ -783,7 +782,6 @@ namespace Pledge
             if (index < 0)
             {
                 MessageBox.Show("No donation record selected","Error",MessageBoxButtons.OK,MessageBoxIcon.Stop);
-                dr.Dispose();
                 return;
             }
             // Retrieve the name from the current selected row.
@@ -792,6 +790,7 @@ namespace Pledge
             // The cast throws if name is null in the table.
             donorsname = (string)row["name"];
             // Set the name on the donor form and fill it. 
+            DonorForm dr = new DonorForm();
             dr.SetName(donorsname);
             dr.ShowDialog();
             dr.Dispose();

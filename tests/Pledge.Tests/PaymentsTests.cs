@@ -95,24 +95,23 @@ namespace Pledge.Tests
             ListPaymentsForm form = ListPaymentsForm.Create();
             form.Show();
             DataGridView grid = Get<DataGridView>(form, "donationsDataGrid");
-            grid.Rows[1].Selected = true;
-            string name = null;
-            Dialogs.Run(() => Click(form, "donorBtn_Click"), dialog =>
+            Func<string> viewed = () =>
             {
-                name = Get<ComboBox>(dialog, "nameCmbBx").Text;
-                dialog.Close();
-            });
-            Assert.That(name, Is.EqualTo("Carl Dahl"));
+                string name = null;
+                Dialogs.Run(() => Click(form, "donorBtn_Click"), dialog =>
+                {
+                    name = Get<ComboBox>(dialog, "nameCmbBx").Text;
+                    dialog.Close();
+                });
+                return name;
+            };
+            grid.Rows[1].Selected = true;
+            Assert.That(viewed(), Is.EqualTo("Carl Dahl"));
 
             grid.Sort(grid.Columns["amountDataGridViewTextBoxColumn"], System.ComponentModel.ListSortDirection.Descending);
             grid.ClearSelection();
             grid.Rows[1].Selected = true;
-            Dialogs.Run(() => Click(form, "donorBtn_Click"), dialog =>
-            {
-                name = Get<ComboBox>(dialog, "nameCmbBx").Text;
-                dialog.Close();
-            });
-            Assert.That(name, Is.EqualTo("Anna Berg"), "the selected row of the sorted list");
+            Assert.That(viewed(), Is.EqualTo("Anna Berg"), "the selected row of the sorted list");
         }
 
         [Test]
