@@ -29,7 +29,7 @@ namespace Pledge.Tests
         /// <summary>A copy of the built program, with settings pointing at the test database.</summary>
         private static string CopyProgram()
         {
-            string build = Path.Combine(TestContext.CurrentContext.TestDirectory, "../../../../../001_Pledge/bin/Debug/net48");
+            string build = Path.Combine(TestContext.CurrentContext.TestDirectory, "../../../../../Pledge/bin/Debug/net48");
             string dir = Path.Combine(Path.GetTempPath(), "pledge-start");
             Directory.CreateDirectory(dir);
             // The copy runs as Pledges.exe: this test process has PledgeForm.exe loaded itself, and

@@ -1,5 +1,5 @@
 -- Tables and procedure of the pledge database; run into an existing database:
---   mysql pledgedb < 001_Pledge/db/pledgedb.sql
+--   mysql pledgedb < Pledge/db/pledgedb.sql
 
 CREATE TABLE IF NOT EXISTS pledgers (
   id INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
