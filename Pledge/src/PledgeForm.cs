@@ -25,12 +25,12 @@ namespace Pledge
 		private System.Windows.Forms.TextBox amountTxtBx;
 		private System.Data.Odbc.OdbcCommand odbcDeleteCommand1;
 		private System.Windows.Forms.MainMenu mainMenu1;
-		private System.Windows.Forms.MenuItem menuItem2;
+		private System.Windows.Forms.MenuItem recDonMenuItem;
 		private System.Data.Odbc.OdbcCommand odbcUpdateCommand1;
 		private System.Windows.Forms.MenuItem actionMenuItem;
 		private System.Windows.Forms.MenuItem donorsMenuItem;
 		private System.Windows.Forms.MenuItem listDonorsMenuItem;
-		private System.Windows.Forms.MenuItem menuItem1;
+		private System.Windows.Forms.MenuItem paymentsMenuItem;
 		private System.Windows.Forms.Label label4;
 		private System.Windows.Forms.DateTimePicker donationDatePicker;
 		private System.Windows.Forms.MenuItem listPayMnItm;
@@ -56,7 +56,7 @@ namespace Pledge
 		private System.Windows.Forms.MenuItem aboutMnItm;
 		private System.Windows.Forms.MenuItem hHelpMnItm;
 		private System.Windows.Forms.HelpProvider helpProvider1;
-		private System.Windows.Forms.Timer timer1;
+		private System.Windows.Forms.Timer statusMessageTimer;
 		private System.Windows.Forms.Label nameLbl;
 		private System.Windows.Forms.MenuItem menuItem3;
 		private System.Windows.Forms.MenuItem exitMenItm;
@@ -67,13 +67,13 @@ namespace Pledge
 		private int _year;
 		private System.Windows.Forms.Timer currencyDisplayDelayTimer;
 		private System.Windows.Forms.MenuItem menuItem4;
-		private System.Windows.Forms.MenuItem menuItem5;
+		private System.Windows.Forms.MenuItem setVolumeMenuItem;
 		private System.Windows.Forms.MenuItem QBMenuItem;
 		private System.Windows.Forms.Label label5;
 		private System.Windows.Forms.CheckedListBox amtChkListBx;
-		private System.Windows.Forms.MenuItem menuItem6;
-		private System.Windows.Forms.MenuItem menuItem7;
-		private System.Windows.Forms.MenuItem menuItem8;
+		private System.Windows.Forms.MenuItem setEnvelopeMenuItem;
+		private System.Windows.Forms.MenuItem newDonorMenuItem;
+		private System.Windows.Forms.MenuItem setDatabaseMenuItem;
 		private CurrencyImageDisplay.DisplayForm _cdForm;		
 
 		
@@ -154,20 +154,20 @@ namespace Pledge
 			this.amountTxtBx = new System.Windows.Forms.TextBox();
 			this.mainMenu1 = new System.Windows.Forms.MainMenu(this.components);
 			this.actionMenuItem = new System.Windows.Forms.MenuItem();
-			this.menuItem2 = new System.Windows.Forms.MenuItem();
+			this.recDonMenuItem = new System.Windows.Forms.MenuItem();
 			this.unRecMenItm = new System.Windows.Forms.MenuItem();
 			this.menuItem3 = new System.Windows.Forms.MenuItem();
-			this.menuItem5 = new System.Windows.Forms.MenuItem();
-			this.menuItem8 = new System.Windows.Forms.MenuItem();
+			this.setVolumeMenuItem = new System.Windows.Forms.MenuItem();
+			this.setDatabaseMenuItem = new System.Windows.Forms.MenuItem();
 			this.menuItem4 = new System.Windows.Forms.MenuItem();
 			this.exitMenItm = new System.Windows.Forms.MenuItem();
 			this.donorsMenuItem = new System.Windows.Forms.MenuItem();
 			this.listDonorsMenuItem = new System.Windows.Forms.MenuItem();
 			this.showDonorMnItm = new System.Windows.Forms.MenuItem();
 			this.SetWkAmtMenuItem = new System.Windows.Forms.MenuItem();
-			this.menuItem6 = new System.Windows.Forms.MenuItem();
-			this.menuItem7 = new System.Windows.Forms.MenuItem();
-			this.menuItem1 = new System.Windows.Forms.MenuItem();
+			this.setEnvelopeMenuItem = new System.Windows.Forms.MenuItem();
+			this.newDonorMenuItem = new System.Windows.Forms.MenuItem();
+			this.paymentsMenuItem = new System.Windows.Forms.MenuItem();
 			this.listPayMnItm = new System.Windows.Forms.MenuItem();
 			this.yrMnItm = new System.Windows.Forms.MenuItem();
 			this.QBMenuItem = new System.Windows.Forms.MenuItem();
@@ -184,7 +184,7 @@ namespace Pledge
 			this.recordBtn = new System.Windows.Forms.Button();
 			this.pictureBox1 = new System.Windows.Forms.PictureBox();
 			this.helpProvider1 = new System.Windows.Forms.HelpProvider();
-			this.timer1 = new System.Windows.Forms.Timer(this.components);
+			this.statusMessageTimer = new System.Windows.Forms.Timer(this.components);
 			this.nameLbl = new System.Windows.Forms.Label();
 			this.dataSet11 = new Pledge.DataSet1();
 			this.yearLbl = new System.Windows.Forms.Label();
@@ -318,27 +318,27 @@ namespace Pledge
 			this.mainMenu1.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
 																					  this.actionMenuItem,
 																					  this.donorsMenuItem,
-																					  this.menuItem1,
+																					  this.paymentsMenuItem,
 																					  this.helpMnItm});
 			// 
 			// actionMenuItem
 			// 
 			this.actionMenuItem.Index = 0;
 			this.actionMenuItem.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
-																						   this.menuItem2,
+																						   this.recDonMenuItem,
 																						   this.unRecMenItm,
 																						   this.menuItem3,
-																						   this.menuItem5,
-																						   this.menuItem8,
+																						   this.setVolumeMenuItem,
+																						   this.setDatabaseMenuItem,
 																						   this.menuItem4,
 																						   this.exitMenItm});
 			this.actionMenuItem.Text = "&Action";
 			// 
-			// menuItem2
+			// recDonMenuItem
 			// 
-			this.menuItem2.Index = 0;
-			this.menuItem2.Text = "&Record Donation";
-			this.menuItem2.Click += new System.EventHandler(this.recDonMenuItem_Click);
+			this.recDonMenuItem.Index = 0;
+			this.recDonMenuItem.Text = "&Record Donation";
+			this.recDonMenuItem.Click += new System.EventHandler(this.recDonMenuItem_Click);
 			// 
 			// unRecMenItm
 			// 
@@ -351,17 +351,17 @@ namespace Pledge
 			this.menuItem3.Index = 2;
 			this.menuItem3.Text = "-";
 			// 
-			// menuItem5
+			// setVolumeMenuItem
 			// 
-			this.menuItem5.Index = 3;
-			this.menuItem5.Text = "Set Volume";
-			this.menuItem5.Click += new System.EventHandler(this.menuItem5_Click);
+			this.setVolumeMenuItem.Index = 3;
+			this.setVolumeMenuItem.Text = "Set Volume";
+			this.setVolumeMenuItem.Click += new System.EventHandler(this.setVolumeMenuItem_Click);
 			// 
-			// menuItem8
+			// setDatabaseMenuItem
 			// 
-			this.menuItem8.Index = 4;
-			this.menuItem8.Text = "Set Database";
-			this.menuItem8.Click += new System.EventHandler(this.menuItem8_Click);
+			this.setDatabaseMenuItem.Index = 4;
+			this.setDatabaseMenuItem.Text = "Set Database";
+			this.setDatabaseMenuItem.Click += new System.EventHandler(this.setDatabaseMenuItem_Click);
 			// 
 			// menuItem4
 			// 
@@ -381,8 +381,8 @@ namespace Pledge
 																						   this.listDonorsMenuItem,
 																						   this.showDonorMnItm,
 																						   this.SetWkAmtMenuItem,
-																						   this.menuItem6,
-																						   this.menuItem7});
+																						   this.setEnvelopeMenuItem,
+																						   this.newDonorMenuItem});
 			this.donorsMenuItem.Text = "&Donors";
 			// 
 			// listDonorsMenuItem
@@ -403,26 +403,26 @@ namespace Pledge
 			this.SetWkAmtMenuItem.Text = "Set &Weekly Amount";
 			this.SetWkAmtMenuItem.Click += new System.EventHandler(this.SetWkAmtMenuItem_Click);
 			// 
-			// menuItem6
+			// setEnvelopeMenuItem
 			// 
-			this.menuItem6.Index = 3;
-			this.menuItem6.Text = "Set Envelope...";
-			this.menuItem6.Click += new System.EventHandler(this.menuItem6_Click);
+			this.setEnvelopeMenuItem.Index = 3;
+			this.setEnvelopeMenuItem.Text = "Set Envelope...";
+			this.setEnvelopeMenuItem.Click += new System.EventHandler(this.setEnvelopeMenuItem_Click);
 			// 
-			// menuItem7
+			// newDonorMenuItem
 			// 
-			this.menuItem7.Index = 4;
-			this.menuItem7.Text = "New Donor...";
-			this.menuItem7.Click += new System.EventHandler(this.menuItem7_Click);
+			this.newDonorMenuItem.Index = 4;
+			this.newDonorMenuItem.Text = "New Donor...";
+			this.newDonorMenuItem.Click += new System.EventHandler(this.newDonorMenuItem_Click);
 			// 
-			// menuItem1
+			// paymentsMenuItem
 			// 
-			this.menuItem1.Index = 2;
-			this.menuItem1.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
+			this.paymentsMenuItem.Index = 2;
+			this.paymentsMenuItem.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
 																					  this.listPayMnItm,
 																					  this.yrMnItm,
 																					  this.QBMenuItem});
-			this.menuItem1.Text = "&Payments";
+			this.paymentsMenuItem.Text = "&Payments";
 			// 
 			// listPayMnItm
 			// 
@@ -552,10 +552,10 @@ namespace Pledge
 			// 
 			this.helpProvider1.HelpNamespace = "PledgeForm.chm";
 			// 
-			// timer1
+			// statusMessageTimer
 			// 
-			this.timer1.Interval = 5000;
-			this.timer1.Tick += new System.EventHandler(this.timer1_Tick);
+			this.statusMessageTimer.Interval = 5000;
+			this.statusMessageTimer.Tick += new System.EventHandler(this.statusMessageTimer_Tick);
 			// 
 			// nameLbl
 			// 
@@ -762,7 +762,7 @@ namespace Pledge
 			else
 				statusBar.Text = "Type donation amount";
 			_enteringId = false;
-			timer1.Enabled = false;
+			statusMessageTimer.Enabled = false;
 			_lastRecordedId = 0;
 		}
 
@@ -1298,17 +1298,17 @@ namespace Pledge
 		/// <summary>
 		/// Shows the pending message 5 s after the last amount edit, then turns itself off.
 		/// </summary>
-		private void timer1_Tick(object sender, System.EventArgs e)
+		private void statusMessageTimer_Tick(object sender, System.EventArgs e)
 		{
 			if(_message != null && _message != "")
 				statusBar.Text = _message;
-			timer1.Enabled = false;
+			statusMessageTimer.Enabled = false;
 		}
 
 		private void amountTxtBx_TextChanged(object sender, System.EventArgs e)
 		{
 			_message = "Hit \"Enter\" to record donation";			
-			timer1.Enabled = true;
+			statusMessageTimer.Enabled = true;
 			
 			TextBox txtbox = sender as TextBox;
 			if(txtbox != null)
@@ -1400,7 +1400,7 @@ namespace Pledge
 			}
 		}
 
-		private void menuItem5_Click(object sender, System.EventArgs e)
+		private void setVolumeMenuItem_Click(object sender, System.EventArgs e)
 		{
 			uint oldVol = Win32.Winmm.GetVolume();
 			VolumeForm form = new VolumeForm(oldVol, ConfigFile.PlaySound);
@@ -1582,13 +1582,13 @@ namespace Pledge
 			_cdForm = null;
 		}
 
-		private void menuItem6_Click(object sender, System.EventArgs e)
+		private void setEnvelopeMenuItem_Click(object sender, System.EventArgs e)
 		{
 			SetEnvelope se = new SetEnvelope();
 			se.ShowDialog();
 		}
 
-		private void menuItem7_Click(object sender, System.EventArgs e)
+		private void newDonorMenuItem_Click(object sender, System.EventArgs e)
 		{
 			NewDonorForm ndf = new NewDonorForm();
 			DialogResult result = ndf.ShowDialog();
@@ -1622,7 +1622,7 @@ namespace Pledge
 			}
 		}
 
-		private void menuItem8_Click(object sender, System.EventArgs e)
+		private void setDatabaseMenuItem_Click(object sender, System.EventArgs e)
 		{
 			string strConnect = ConfigFile.DBConnect;
 			DBConnectString conStr = new DBConnectString(strConnect);

@@ -161,7 +161,7 @@ namespace Pledge.Tests
         public void SetVolumeSetsTheVolumeAndThePlaySoundSetting()
         {
             PledgeForm form = NewPledgeForm();
-            Dialogs.Run(() => Click(form, "menuItem5_Click"), dialog =>
+            Dialogs.Run(() => Click(form, "setVolumeMenuItem_Click"), dialog =>
             {
                 Get<TrackBar>(dialog, "volumeTrkBr").Value = 0x8000;
                 Get<CheckBox>(dialog, "soundChkBx").Checked = false;
@@ -177,7 +177,7 @@ namespace Pledge.Tests
         {
             PledgeForm form = NewPledgeForm();
             string server = null;
-            Dialogs.Run(() => Click(form, "menuItem8_Click"), dialog =>
+            Dialogs.Run(() => Click(form, "setDatabaseMenuItem_Click"), dialog =>
             {
                 server = ((TextBox)Call(dialog, "Field", 0)).Text;
                 ((TextBox)Call(dialog, "Field", 1)).Text = "otherdb";
@@ -207,7 +207,7 @@ namespace Pledge.Tests
         public void NewDonorAddsAPledger()
         {
             PledgeForm form = NewPledgeForm();
-            Dialogs.Run(() => Click(form, "menuItem7_Click"), dialog =>
+            Dialogs.Run(() => Click(form, "newDonorMenuItem_Click"), dialog =>
             {
                 ((TextBox)Call(dialog, "Field", 0)).Text = "Gus Hall";
                 ((TextBox)Call(dialog, "Field", 1)).Text = "Hall, Gus";
