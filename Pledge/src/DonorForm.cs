@@ -432,7 +432,6 @@ VALUES     (?)";
         {
             DonorItem selDi = (DonorItem)(this.nameCmbBx.SelectedItem);
             int id = selDi.Id;
-            string nameSel = selDi.DisplayName;
             // Setting the id raises idTxtBx_TextChanged, which already reloads the grid before the
             // donor row is filled; the fillGrid call below loads it a second time.
             this.idTxtBx.Text = id.ToString();
@@ -458,8 +457,7 @@ VALUES     (?)";
             donationsDataAdapter.Fill( donationsDS1);
             // Sums every row in the table, so it matches the grid only because Clear ran first;
             // with rows 20, 35 and 15 the box shows 70.
-            int total = TotalAmount;
-            totalTxtBx.Text = total.ToString();
+            totalTxtBx.Text = TotalAmount.ToString();
         }
 
         private int TotalAmount
@@ -472,8 +470,7 @@ VALUES     (?)";
                 {
                     // Unboxes straight to int, so the column must be typed Int32; a null amount
                     // throws here.
-                    int amt = (int)(row["amount"]);
-                    total += amt;
+                    total += (int)row["amount"];
                 }
                 return total;
             }
@@ -508,14 +505,12 @@ VALUES     (?)";
         {
             DataTable tb = this.dsDonor1.Tables["Table"];
             int id = 0;
-            string idStr = this.idTxtBx.Text;
-            int.TryParse( idStr, out id);
+            int.TryParse( this.idTxtBx.Text, out id);
             // Find needs a primary key on the table and returns null when no row has this id.
             DataRow row = tb.Rows.Find( id);
-            string amt = amtTxtBx.Text; //may contain fractional part
             // Drops everything after the first dot without rounding: "12.75" stores 12, and "12"
             // passes through unchanged.
-            string integer = amt;
+            string integer = amtTxtBx.Text; //may contain fractional part
             int dotIndex = integer.IndexOf( '.');
             if ( dotIndex != -1)
                 integer = integer.Substring( 0, dotIndex);
@@ -585,8 +580,7 @@ VALUES     (?)";
             // A fresh printer per click, so each print job starts from the first page and carries
             // the current total.
             this.dataGridPrinter1 = new PrinterClass( printDocument1, donationsDataGrid);
-            int total = TotalAmount;
-            this.dataGridPrinter1.EndNote = "Total: " + Convert.ToString( total);
+            this.dataGridPrinter1.EndNote = "Total: " + Convert.ToString( TotalAmount);
             if (printDialog1.ShowDialog() == DialogResult.OK) 
             {
                 printDocument1.Print();

@@ -71,10 +71,7 @@ namespace Pledge
 
             // The caller's cursor is kept so that it can be put back after loading.
             Cursor currCursor = this.Cursor;
-            DateTime dt;
-            dt = DateTime.Now;
-            string dateStr;
-            dateStr = dt.ToShortDateString();
+            string dateStr = DateTime.Now.ToShortDateString();
             // The ValueChanged handlers are detached while the pickers are set because each
             // handler sets specRdBtn.Checked, which would switch the radio choice away from Today.
             // Reattach them afterwards, or range edits stop being checked.
@@ -87,18 +84,12 @@ namespace Pledge
             // Convert.ToInt32 throws on non-numeric text and gives 0 for null.
             _year = Convert.ToInt32(ConfigFile.Year);
             fillGrid();
-            int TableWidth;
-            DataGridTableStyle ts = new DataGridTableStyle();
-            DataTable dTable;
-            dTable = paymentDS1.Tables[0];
-  
-            TableWidth = 0;
+            int TableWidth = 0;
             // Calculate width of row header
             TableWidth += donationsDataGrid.RowHeadersWidth;
             foreach (DataGridViewColumn col in donationsDataGrid.Columns)
             {
-                int colWidth = col.Width;
-                TableWidth += colWidth;
+                TableWidth += col.Width;
             }
 
             // Add the width of the borders of the table also
@@ -117,8 +108,7 @@ namespace Pledge
             TableWidth += (border * 2);
             // Adjust width of last column to avoid horizontal scrollbar.
             bool ScrollbarNeeded = false;
-            DataTable dt1 = DonationsTable;
-            int numbRows = dt1.Rows.Count+1; // add extra row so user can enter new donation.
+            int numbRows = DonationsTable.Rows.Count+1; // add extra row so user can enter new donation.
             int TableHeight = donationsDataGrid.RowTemplate.Height * numbRows;
             TableHeight += SystemInformation.HorizontalScrollBarHeight;
 
@@ -142,10 +132,9 @@ namespace Pledge
             }
 
             // Add Row Changed Event Handler
-            DataTable donationDataTable=DonationsTable;
             // The textbox total is recomputed on every row change, so it stays in step after
             // deletes.
-            donationDataTable.RowChanged += new DataRowChangeEventHandler(rowChangeEventHandler);
+            DonationsTable.RowChanged += new DataRowChangeEventHandler(rowChangeEventHandler);
             specDatePk.Validating+=new CancelEventHandler(specDatePk_Validated);
             this.Cursor = currCursor;
 		}
@@ -574,10 +563,7 @@ namespace Pledge
 				Cursor currCursor = this.Cursor;
                 this.Cursor = Cursors.WaitCursor;
 				paymentDS1.Clear();
-				DateTime dt;
-                dt = DateTime.Now;
-                string dateStr;
-                dateStr = dt.ToShortDateString();
+                string dateStr = DateTime.Now.ToShortDateString();
                 // The handlers are detached for the same reason as in the constructor: without
                 // this, setting the dates would check Custom and uncheck Today straight away.
                 specDatePk.ValueChanged -= new EventHandler(specDatePk_ValueChanged);
@@ -602,16 +588,12 @@ namespace Pledge
                 // throws.
                 int.TryParse(ConfigFile.Year, out year);
                 DateTime dt = new DateTime(year,1,1);
-                string dts;
                 // The handlers are detached so that filling in the year range does not flip the
                 // selection to Custom.
                 specDatePk.ValueChanged -= new EventHandler(specDatePk_ValueChanged);
                 toDateTimePicker.ValueChanged -= new EventHandler(toDateTimePicker_ValueChanged);
-                dts = dt.ToShortDateString();
-                specDatePk.Text = dts;
-                DateTime dt1 = new DateTime(year, 12, 31);
-                dts = dt1.ToShortDateString();
-                toDateTimePicker.Text = dts;
+                specDatePk.Text = dt.ToShortDateString();
+                toDateTimePicker.Text = new DateTime(year, 12, 31).ToShortDateString();
                 specDatePk.ValueChanged += new EventHandler(specDatePk_ValueChanged);
                 toDateTimePicker.ValueChanged += new EventHandler(toDateTimePicker_ValueChanged);
                 fillGrid();
@@ -663,15 +645,13 @@ namespace Pledge
 		private void donationsDataGrid_SizeChanged(object sender, System.EventArgs e)
 		{
 			// Calculate the total width of the width of grid.
-			int TableWidth;
 			// Calculate width of row header
-			TableWidth = 0;
+			int TableWidth = 0;
 			TableWidth += donationsDataGrid.RowHeadersWidth;
 			// Add column widths
             foreach (DataGridViewColumn col in donationsDataGrid.Columns)
 			{
-				int colWidth = col.Width;
-				TableWidth += colWidth;
+				TableWidth += col.Width;
 			}
 			// Add the width of the borders of the table also
 			int border = 0;
@@ -689,8 +669,7 @@ namespace Pledge
 			TableWidth += (border * 2);
 			// Adjust width of last column to avoid horizontal scrollbar.
 			bool ScrollbarNeeded = false;
-			DataTable dt = DonationsTable;
-			int numbRows = dt.Rows.Count+1; // add extra row to allow user to enter new donations.
+			int numbRows = DonationsTable.Rows.Count+1; // add extra row to allow user to enter new donations.
 			int TableHeight = donationsDataGrid.RowTemplate.Height * numbRows;
 			TableHeight += SystemInformation.HorizontalScrollBarHeight;
 			if(TableHeight > donationsDataGrid.Height)
@@ -710,7 +689,6 @@ namespace Pledge
 
 		private void specRdBtn_CheckedChanged(object sender, System.EventArgs e)
 		{
-			bool InYrDon = yrDonRdBtn.ContainsFocus;
 			if(specRdBtn.Checked == true)
 			{
 				// Specify date range
@@ -763,10 +741,6 @@ namespace Pledge
         {
             // Update table block.
             fillGrid();
-            // Find number of rows in new table.
-            int newRows = DonationsTable.Rows.Count;
-            if (newRows > 0)
-                newRows--;
         }
 
 		private void donorBtn_Click(object sender, System.EventArgs e)
@@ -786,20 +760,19 @@ namespace Pledge
             }
             // Retrieve the name from the current selected row.
             DataRow row = ((DataRowView)donationsDataGrid.Rows[index].DataBoundItem).Row;
-            string donorsname;
             // The cast throws if name is null in the table.
-            donorsname = (string)row["name"];
+            string donorsname = (string)row["name"];
             // Set the name on the donor form and fill it. 
-            DonorForm dr = new DonorForm();
-            dr.SetName(donorsname);
-            dr.ShowDialog();
-            dr.Dispose();
+            DonorForm df = new DonorForm();
+            df.SetName(donorsname);
+            df.ShowDialog();
+            df.Dispose();
         }
 
         private void printBtn_Click(object sender, System.EventArgs e)
         {
             CalcTotal calT = new CalcTotal(this.DonationsTable);
-            string TotalStr = "Total: " + Convert.ToString(calT.Total); ;
+            string TotalStr = "Total: " + Convert.ToString(calT.Total);
             // A new printer is built on every click, so each print job starts from the first row.
             dataGridPrinter1 = new DataGridViewPrinter(donationsDataGrid, printDocument1, false, false, TotalStr, new Font("Tahoma", 18, FontStyle.Bold, GraphicsUnit.Point), Color.Black, true);
             dataGridPrinter1.EndNote = TotalStr;
@@ -868,8 +841,7 @@ namespace Pledge
         {
             // calculate the sum.
             CalcTotal calT = new CalcTotal(this.DonationsTable);
-            int total = calT.Total;
-            totalTxtBx.Text = total.ToString();
+            totalTxtBx.Text = calT.Total.ToString();
         }
         /// <summary>
         /// This event handler is called when someone attempts to validate the starting date.
@@ -895,21 +867,16 @@ namespace Pledge
             // to them.
             paymentDS1.Clear();
             // load parameters
-            string dt;
-            dt = specDatePk.Value.ToShortDateString();
             // The dates are passed as the current culture's short date strings. Parameter 3 is the
             // year held in _year.
-            donationOdbcDataAdapter.SelectCommand.Parameters[0].Value = dt;
-            dt = toDateTimePicker.Value.ToShortDateString();
-            donationOdbcDataAdapter.SelectCommand.Parameters[1].Value = dt;
-            int year = _year;
-            donationOdbcDataAdapter.SelectCommand.Parameters[2].Value = year;
+            donationOdbcDataAdapter.SelectCommand.Parameters[0].Value = specDatePk.Value.ToShortDateString();
+            donationOdbcDataAdapter.SelectCommand.Parameters[1].Value = toDateTimePicker.Value.ToShortDateString();
+            donationOdbcDataAdapter.SelectCommand.Parameters[2].Value = _year;
             // A failed fill is reported but not rethrown, and the cursor is still restored, so the
             // grid may be left empty.
             try
             {
                 donationOdbcDataAdapter.Fill(paymentDS1);
-                CurrencyManager cm0 = (CurrencyManager)donationsDataGrid.BindingContext[donationsDataGrid.DataSource, donationsDataGrid.DataMember];
                 CalcTotal ct = new CalcTotal(this.DonationsTable);
                 totalTxtBx.Text = ct.Total.ToString();
 

@@ -745,8 +745,7 @@ namespace Pledge
 			}
 			if(row["weeklyAmount"] != DBNull.Value)
 			{
-				int amt = (int) row["weeklyAmount"];
-				Amount = amt;
+				Amount = (int) row["weeklyAmount"];
 			}
 			else
 				Amount = -1;
@@ -777,14 +776,13 @@ namespace Pledge
 			get
 			{
 				int amt = 0;
-				int index = checkBoxAmount;
-				if(-1 != index)
-					amt = index;
+				int boxAmount = checkBoxAmount;
+				if(-1 != boxAmount)
+					amt = boxAmount;
 				else
 				{
 					checkBoxAmount = -1;
-					string text = amountTxtBx.Text;
-					if(!int.TryParse(text, out amt))
+					if(!int.TryParse(amountTxtBx.Text, out amt))
 						amt = 0;
 				}
 				return amt;
@@ -805,8 +803,7 @@ namespace Pledge
 				}
 				else
 				{
-					string svalue = value.ToString();
-					amountTxtBx.Text = svalue;
+					amountTxtBx.Text = value.ToString();
 				}
 			}
 		}
@@ -835,9 +832,7 @@ namespace Pledge
 
 		private int getCheckedAmount(int idx)
 		{
-			int result = -1;
-			result = AmountCheckMap[idx];
-			return result;
+			return AmountCheckMap[idx];
 		}
 
 		private int getCheckBox(int amount)
@@ -1011,11 +1006,10 @@ namespace Pledge
 					return;
 				}
 				int pledger = 0;
-				string ids = id;
-				string result = IdConverter.Converter.EnvelopId2PledgerId(ids);
+				string result = IdConverter.Converter.EnvelopId2PledgerId(id);
 				if(result == "")
 				{
-					MessageBox.Show("Couldn't find donor for envelope number " + ids, "Error", 
+					MessageBox.Show("Couldn't find donor for envelope number " + id, "Error", 
 							MessageBoxButtons.OK, MessageBoxIcon.Stop);
 					return;
 				}
@@ -1314,8 +1308,7 @@ namespace Pledge
 			if(txtbox != null)
 			{
 				txtbox.Font = new Font(txtbox.Font, (FontStyle.Bold));
-				string text = txtbox.Text;
-				if("" != text)
+				if("" != txtbox.Text)
 					checkBoxAmount = -1;
 			}
 			// Stopping and restarting the timer delays the currency display until typing has
@@ -1394,9 +1387,8 @@ namespace Pledge
 			_cdForm.Clear();
 			if(Amount != -1)
 			{
-				int intamount = Amount;
 				_cdForm.SetName(nameLbl.Text);
-				_cdForm.Display(intamount);
+				_cdForm.Display(Amount);
 			}
 		}
 
@@ -1458,11 +1450,8 @@ namespace Pledge
 		private void QBMenuItem_Click(object sender, System.EventArgs e)
 		{
 			Cursor.Current = Cursors.WaitCursor;
-			string conStr = ConfigFile.DBConnect;
-			OdbcConnection conn;
-			conn = new OdbcConnection(conStr);
-			string year = ConfigFile.Year;
-			int iYear = System.Convert.ToInt32(year);
+			OdbcConnection conn = new OdbcConnection(ConfigFile.DBConnect);
+			int iYear = System.Convert.ToInt32(ConfigFile.Year);
 			string sql =
 					"SELECT pledgedonations.id, pledgers.qbname, pledgedonations.amount, "
 					+ "pledgedonations.checkno, pledgedonations.date\r\n"
@@ -1487,7 +1476,7 @@ namespace Pledge
 					pmt = QBLib.SalesReceipt.PaymentMethodType.Cash;		
 
 				QBLib.SalesReceipt sales = 
-					new QBLib.SalesReceipt(customer, (decimal)amount, pmt, chkno, date, iYear);
+					new QBLib.SalesReceipt(customer, amount, pmt, chkno, date, iYear);
 				int txnid = sales.Enter();
 				// A return of -1 means the entry failed. Choosing "No" skips this donation and
 				// leaves its qbtrans at 0, so it is tried again on the next run.
@@ -1604,12 +1593,11 @@ namespace Pledge
 					command.Parameters.Add(new OdbcParameter("@qbname", OdbcType.VarChar, 100, "qbname"));
 				param1.Value = ndf.QBName;
 
-				string strCon = ConfigFile.DBConnect;
-				command.Connection = new OdbcConnection(strCon);
+				command.Connection = new OdbcConnection(ConfigFile.DBConnect);
 				try
 				{
 					command.Connection.Open();
-					int nrows = command.ExecuteNonQuery();
+					command.ExecuteNonQuery();
 				}
 				catch(Exception exception)
 				{
@@ -1624,8 +1612,7 @@ namespace Pledge
 
 		private void setDatabaseMenuItem_Click(object sender, System.EventArgs e)
 		{
-			string strConnect = ConfigFile.DBConnect;
-			DBConnectString conStr = new DBConnectString(strConnect);
+			DBConnectString conStr = new DBConnectString(ConfigFile.DBConnect);
 			SetDbParmsForm sdf = new SetDbParmsForm(conStr);
 			DialogResult res = sdf.ShowDialog();
 			if(res == DialogResult.OK)

@@ -28,7 +28,6 @@ namespace Pledge
             // Mono's bound ComboBox leaves the donor selected on opening without an index, so
             // without this SelectedValue stays null for that donor.
             nameCmbBx.SelectedIndex = pledgersBindingSource.Position;
-            string s = EnvelopeNumberString;
             EnvelopeNumber en = new EnvelopeNumber(donorEnvDataSet, this);
             // These bindings read the property only when they are set up, so
             // nameCmbBx_SelectedIndexChanged writes the text boxes directly on each new selection.
@@ -177,8 +176,7 @@ namespace Pledge
                 int donorID = -1;
                 if (nameCmbBx.SelectedValue != null)
                 {
-                    int id = ((int)nameCmbBx.SelectedValue);
-                    donorID = id;
+                    donorID = (int)nameCmbBx.SelectedValue;
                 }
                 return donorID;
             }

@@ -39,11 +39,8 @@ namespace Pledge
         {
             get
             {
-                int year=0;
-                String value = yearCmbBx.Text;
                 // Throws when the box text is empty, not a whole number, or outside Int16 range.
-                year = Convert.ToInt16(value);
-                return year;
+                return Convert.ToInt16(yearCmbBx.Text);
             }
         }
 
@@ -161,8 +158,7 @@ namespace Pledge
             // Setting DialogResult closes the modal dialog. The chosen text becomes
             // ConfigFile.Year, the year IdConverter queries.
             this.DialogResult = DialogResult.OK;
-            String year = yearCmbBx.Text;
-            ConfigFile.Year = year;
+            ConfigFile.Year = yearCmbBx.Text;
         }
 
         private void cancelBtn_Click(object sender, System.EventArgs e)
