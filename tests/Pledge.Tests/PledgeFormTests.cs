@@ -9,7 +9,7 @@ using NUnit.Framework;
 
 namespace Pledge.Tests
 {
-    /// <summary>The jobs of the main window, done through its own handlers.</summary>
+    /// <summary>The main window: looking donors up, recording and its menus, done through its own handlers.</summary>
     public class PledgeFormTests : DbTest
     {
         private static int Donations(int pledger)
