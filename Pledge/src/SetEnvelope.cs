@@ -143,28 +143,6 @@ namespace Pledge
             Donor don = new Donor(donorEnvDataSet, this);
             qbNameTxtBx.Text = don.QuickBooksName;
         }
-        private string EnvelopeNumberString
-        {
-            get
-            {
-                string numberString = "";
-                if (nameCmbBx.SelectedValue != null)
-                {
-                    int donorID = (int)nameCmbBx.SelectedValue;
-                    donorEnvDataSet.envelopesRow curRow;
-                    foreach (object obj in donorEnvDataSet.envelopes)
-                    {
-                        curRow = (donorEnvDataSet.envelopesRow)obj;
-                        if (curRow.pledgerId == donorID)
-                        {
-                            numberString = curRow.envelopeNum.ToString();
-                            break;
-                        }
-                    }
-                }
-                return numberString;
-            }
-        }
         /// <summary>
         /// Returns -1 when nothing is selected, which the lookups treat as "no donor" and answer
         /// with an empty string. The cast relies on ValueMember "id" holding an int.
